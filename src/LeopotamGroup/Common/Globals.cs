@@ -1,0 +1,5 @@
+namespace LeopotamGroup.Common {
+    public static class Globals {
+        public static bool IsUILocked;
+    }
+}

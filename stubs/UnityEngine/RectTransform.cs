@@ -1,0 +1,6 @@
+// Engine stand-in.
+namespace UnityEngine {
+    public sealed class RectTransform : Component {
+        public Quaternion localRotation;
+    }
+}

@@ -1,0 +1,6 @@
+// Engine stand-in.
+namespace UnityEngine {
+    public class TextAsset {
+        public string text;
+    }
+}

@@ -1,0 +1,6 @@
+// Engine stand-in.
+namespace UnityEngine.UI {
+    public sealed class Button : Component {
+        public bool interactable = true;
+    }
+}

@@ -1,0 +1,6 @@
+// Engine stand-in.
+namespace UnityEngine {
+    public struct Vector3 {
+        public float x, y, z;
+    }
+}
