@@ -57,9 +57,9 @@ namespace Example {
                     Tap (logic, tap.Result.Trim ());
                     tap = Task.Run (Console.ReadLine);
                 }
-                if (Show (logic) != screen) {
-                    screen = Show (logic);
-                    Console.WriteLine (screen);
+                var shown = Show (logic);
+                if (shown != screen) {
+                    Console.WriteLine (screen = shown);
                 }
                 Thread.Sleep (16);
             }

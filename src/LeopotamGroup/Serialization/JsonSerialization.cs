@@ -28,6 +28,10 @@ namespace LeopotamGroup.Serialization {
 
     public sealed class JsonNameSerializerStrategy : IJsonSerializerStrategy {
         public bool TrySerializeNonPrimitiveObject (object input, out object output) {
+            output = input;
+            if (input == null || input is string || input.GetType ().IsPrimitive) {
+                return false;
+            }
             var data = new Dictionary<string, object> ();
             foreach (var field in input.GetType ().GetFields ()) {
                 data[GetName (field)] = field.GetValue (input);
