@@ -18,8 +18,9 @@ namespace UpdateServer {
             while (true) {
                 var context = listener.GetContext ();
                 var file = Path.Combine (folder, context.Request.Url.AbsolutePath.TrimStart ('/'));
-                context.Response.StatusCode = File.Exists (file) ? 200 : 404;
-                context.Response.Close (File.Exists (file) ? File.ReadAllBytes (file) : new byte[0], true);
+                var found = File.Exists (file);
+                context.Response.StatusCode = found ? 200 : 404;
+                context.Response.Close (found ? File.ReadAllBytes (file) : new byte[0], true);
             }
         }
 
