@@ -79,6 +79,7 @@ namespace Launcher.Tests {
         [InlineData (null, "check version", "network error", null)]
         [InlineData ("not json", "check version", "bad response", null)]
         [InlineData ("{\"v\": \"1.0\", \"u\": \"x\"}", "check version", null, "available 1.0")]
+        [InlineData ("{\"v\": \"1.10\", \"u\": \"x\"}", "download", null, "available 1.10")]
         [InlineData ("{\"v\": \"2.0\"}", "check version", null, null)]
         public void Check (string info, string button, string error, string available) {
             var logic = Screen ("1.5");

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net;
 using LeopotamGroup.Analytics;
 using LeopotamGroup.Common;
@@ -58,7 +59,7 @@ namespace Client.LocalLogics.Startup {
         }
 
         void UpdateVisuals (ServerResponse res) {
-            if (res == null || string.CompareOrdinal (res.Version, UnitySingleton<SettingsManager>.Instance.Settings.InstalledVersion) <= 0) {
+            if (res == null || string.Compare (res.Version, UnitySingleton<SettingsManager>.Instance.Settings.InstalledVersion, CultureInfo.InvariantCulture, CompareOptions.NumericOrdering) <= 0) {
                 ButtonLabel.text = Translator.Get (CheckVersionText);
                 SetAvailableVersion (res != null ? res.Version : null);
                 _lastResponse = null;
