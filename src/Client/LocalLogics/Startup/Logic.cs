@@ -142,10 +142,9 @@ namespace Client.LocalLogics.Startup {
         IEnumerator OnProcessVersionCheck (ServerResponseHandler cb) {
             yield return new WaitForSeconds (5.0f);
             UnitySingleton<GoogleAnalyticsManager>.Instance.TrackEvent ("default", "checking");
-            string url = VersionCheckUrl;
             var headers = new Dictionary<string, string> ();
             headers.Add ("User-Agent", BuildInfo.Instance.ToString ());
-            using (var www = new WWW (url, null, headers)) {
+            using (var www = new WWW (VersionCheckUrl, null, headers)) {
                 yield return www;
                 Globals.IsUILocked = false;
                 if (cb != null) {
