@@ -19,7 +19,7 @@ namespace Client.LocalLogics.Startup {
 
         const string LauncherVersionText = "launcher-version";
         const string InstalledVersionText = "installed-version";
-        const string CurrentVersionText = "available-version";
+        const string AvailableVersionText = "available-version";
         const string CheckVersionText = "btn.check-version";
         const string DownloadVersionText = "btn.download-version";
         const string NetworkError = "error.network";
@@ -160,7 +160,7 @@ namespace Client.LocalLogics.Startup {
                 return;
             }
             AvailableVersion.gameObject.SetActive (true);
-            AvailableVersion.text = string.Format (Translator.Get (CurrentVersionText), version);
+            AvailableVersion.text = string.Format (Translator.Get (AvailableVersionText), version);
         }
 
         void SetProgressBar (float value) {
