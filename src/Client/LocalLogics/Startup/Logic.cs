@@ -187,13 +187,13 @@ namespace Client.LocalLogics.Startup {
             }
             if (visible) {
                 Krutilka.gameObject.SetActive (true);
-                StartCoroutine (RotateKrutilko ());
+                StartCoroutine (RotateKrutilka ());
             } else {
                 Krutilka.gameObject.SetActive (false);
             }
         }
 
-        IEnumerator RotateKrutilko () {
+        IEnumerator RotateKrutilka () {
             while (Krutilka.gameObject.activeSelf) {
                 var rot = Krutilka.localRotation.eulerAngles;
                 Krutilka.localRotation = Quaternion.Euler (0f, 0f, rot.z - Time.deltaTime * 500.0f);
